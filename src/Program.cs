@@ -539,7 +539,7 @@ namespace Processes {
 					name = file2Loc[0];
 					path = file2Loc[1];
 					
-				} catch (System.ComponentModel.Win32Exception err) {
+				} catch (Exception err) {
 					Log.Write(err.Message);
 				}
 				// When no file name could be taken from the module path, the bare process name is
@@ -1223,14 +1223,19 @@ namespace Processes {
 					
 					
 					
-					PListViewItem item = new PListViewItem(name, (process.WorkingSet/1024), process.Id, path, process.StartTime);
-					item.Font = new Font(this.Font, FontStyle.Bold);
-					item.ForeColor = Color.Green;
-					item.StartTimer();
-					item.State = PListViewItem.JUST_ADDED;
-					
-					processList.Items.Add(item);
-					processList.Columns[0].Text = "File (" + processList.Items.Count + ")";
+					// As in populateProcesses, a process that cannot be read or added is left out
+					// rather than ending the tick before the rest are added and removeItems runs.
+					try {
+						PListViewItem item = new PListViewItem(name, (process.WorkingSet/1024), process.Id, path, process.StartTime);
+						item.Font = new Font(this.Font, FontStyle.Bold);
+						item.ForeColor = Color.Green;
+						item.StartTimer();
+						item.State = PListViewItem.JUST_ADDED;
+						
+						processList.Items.Add(item);
+						processList.Columns[0].Text = "File (" + processList.Items.Count + ")";
+					} catch {
+					}
 				}
 			}
 		}
