@@ -606,8 +606,8 @@ namespace Processes {
 		/// </summary>
 		private void populateInfo(Hashtable itemsTable, string name) {
 
-			fileItem.SubItems[ITEM_VALUE].Text = name;
-			nameItem.SubItems[ITEM_VALUE].Text = name;
+			fileItem.SubItems[ITEM_VALUE].Text = itemsTable.ContainsKey(PROCESS_FILE)?(string) itemsTable[PROCESS_FILE]: UNKNOWN;
+			nameItem.SubItems[ITEM_VALUE].Text = itemsTable.ContainsKey(PROCESS_NAME)?(string) itemsTable[PROCESS_NAME]: UNKNOWN;
 			authorItem.SubItems[ITEM_VALUE].Text       = itemsTable.ContainsKey(AUTHOR)? (string) itemsTable[AUTHOR]: UNKNOWN;
 			partOfItem.SubItems[ITEM_VALUE].Text       = itemsTable.ContainsKey(PART_OF)?(string) itemsTable[PART_OF]: UNKNOWN;
 			securityItem.SubItems[ITEM_VALUE].Text     = itemsTable.ContainsKey(SECURITY_RISK)?setColor(securityItem, (string) itemsTable[SECURITY_RISK]): UNKNOWN;
@@ -887,8 +887,9 @@ namespace Processes {
 			
 			IEnumerator enumera = fileValues.GetEnumerator();
 			
-			// The for counter bounds the pass, but the enumerator may advance twice per turn, once
-			// for the label and once for its value, and MoveNext returning false ends the work.
+			// The for counter bounds the pass, but the enumerator may advance several times per
+			// turn, for the label, its value and any further Description or Recommendation nodes,
+			// and MoveNext returning false ends the work.
 			for (int i = 0; i < fileValues.Count; i++) {
 				if (enumera.MoveNext() && enumera.Current is string) {
 					string line = (string)enumera.Current;
@@ -908,7 +909,7 @@ namespace Processes {
 								ArrayList lines = new ArrayList();
 								string current = null;
 								bool addLines = true;
-								while (addLines) {
+								while (addLines && enumera.MoveNext()) {
 									current = (string)enumera.Current;
 									
 									if (current.Equals("Note")) {

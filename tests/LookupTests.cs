@@ -1,0 +1,106 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Microsoft.Win32;
+using Xunit;
+
+namespace Processes.Tests {
+
+	[Collection("Program")]
+	public class LookupTests {
+		private readonly ProgramFixture fixture;
+
+		public LookupTests(ProgramFixture fixture) {
+			this.fixture = fixture;
+		}
+
+		private static string Risk(ProgramWindow window, string file) {
+			return window.Run(() => window.List("summaryList").Items.Cast<ListViewItem>()
+				.Single(row => row.Text == file).SubItems[1].Text);
+		}
+
+		[Fact]
+		public void SelectingAProcessFillsTheInfoPanelOrUnknown() {
+			using (ProgramWindow window = new ProgramWindow(fixture)) {
+				window.Select("processList", "mono-sgen");
+				Assert.Equal("mono-sgen", window.InfoValue("fileItem"));
+				Assert.Equal("Mono Runtime", window.InfoValue("nameItem"));
+				Assert.Equal("Mono Project", window.InfoValue("authorItem"));
+				Assert.Equal("Mono", window.InfoValue("partOfItem"));
+				Assert.Equal("0", window.InfoValue("securityItem"));
+				Assert.Equal("No", window.InfoValue("trojanItem"));
+				Assert.Equal("/usr/bin/mono-sgen", window.InfoValue("locationItem"));
+				window.Run(() => {
+					Assert.StartsWith("mono-sgen is the Mono runtime", window.Field<RichTextBox>("descValue").Text);
+					Assert.Equal("mono-sgen is needed by every .NET program that runs on this computer.",
+						window.Field<TextBox>("recValue").Text);
+					Assert.Equal("11/11 Items found", window.Field<Label>("progressLabel").Text);
+				});
+
+				string unknown = window.Run(() => window.List("processList").Items.Cast<PListViewItem>()
+					.First(row => row.ID == fixture.Library.Id).Text);
+				window.Select("processList", unknown);
+				foreach (string item in new[] {"fileItem", "nameItem", "authorItem", "securityItem", "virusItem"}) {
+					Assert.Equal("Unknown", window.InfoValue(item));
+				}
+				window.Run(() => Assert.Equal("0/11 Items found", window.Field<Label>("progressLabel").Text));
+			}
+		}
+
+		[Fact]
+		public void ThreatsAreMarkedAndEveryLookupIsSummarised() {
+			fixture.SetRunValue(Registry.LocalMachine, "Run", "Updater", @"C:\Program Files\Helper\winupdate32.exe -boot");
+			fixture.SetRunValue(Registry.LocalMachine, "Run", "Host", @"C:\Windows\system32\svchost.exe -k netsvcs");
+			fixture.SetRunValue(Registry.LocalMachine, "Run", "CTF", @"C:\Windows\System32\ctfmon.exe /n");
+			try {
+				using (ProgramWindow window = new ProgramWindow(fixture)) {
+					window.Select("startupList", "winupdate32.exe");
+					window.Run(() => {
+						ListViewItem row = window.List("startupList").SelectedItems[0];
+						Assert.Equal(Color.Red, row.ForeColor);
+						Assert.True(row.Font.Bold);
+						Assert.Equal(Color.Red, window.Field<ListViewItem>("spywareItem").ForeColor);
+						Assert.Equal(Color.Red, window.Field<ListViewItem>("trojanItem").ForeColor);
+						Assert.Equal(Color.Black, window.Field<ListViewItem>("adwareItem").ForeColor);
+					});
+					Assert.Equal("SECURITY RISK!", Risk(window, "winupdate32.exe"));
+
+					window.Select("startupList", "svchost.exe");
+					Assert.Equal("NO RISK", Risk(window, "svchost.exe"));
+
+					window.Select("startupList", "ctfmon.exe");
+					string description = window.Run(() => window.Field<RichTextBox>("descValue").Text);
+					Assert.Contains("It shows the Language Bar", description);
+					Assert.Contains("Note:", description);
+					Assert.Contains("check that the file is in the System32 folder.", description);
+					Assert.Equal("CHECK LOCATION", Risk(window, "ctfmon.exe"));
+				}
+			} finally {
+				fixture.DeleteRunValue(Registry.LocalMachine, "Run", "Updater");
+				fixture.DeleteRunValue(Registry.LocalMachine, "Run", "Host");
+				fixture.DeleteRunValue(Registry.LocalMachine, "Run", "CTF");
+			}
+		}
+
+		[Fact]
+		public void SavedPagesAreWrittenReusedAndUpdated() {
+			using (ProgramWindow window = new ProgramWindow(fixture)) {
+				window.Run(() => window.Field<MenuItem>("saveItem").PerformClick());
+				window.Select("processList", "mono-sgen");
+				string saved = Path.Combine(window.Folder, "Download/mono-sgen.html");
+				Assert.Contains("Mono Project", File.ReadAllText(saved));
+
+				File.WriteAllText(saved, File.ReadAllText(saved).Replace("Mono Project", "Saved Copy"));
+				window.Run(() => window.List("processList").SelectedItems[0].Selected = false);
+				window.Select("processList", "mono-sgen");
+				Assert.Equal("Saved Copy", window.InfoValue("authorItem"));
+
+				window.Run(() => window.Field<Button>("updateInfo").PerformClick());
+				Assert.Equal("Mono Project", window.InfoValue("authorItem"));
+				Assert.Contains("Mono Project", File.ReadAllText(saved));
+			}
+		}
+	}
+}
