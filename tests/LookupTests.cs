@@ -23,29 +23,33 @@ namespace Processes.Tests {
 
 		[Fact]
 		public void SelectingAProcessFillsTheInfoPanelOrUnknown() {
-			using (ProgramWindow window = new ProgramWindow(fixture)) {
-				window.Select("processList", "mono-sgen");
-				Assert.Equal("mono-sgen", window.InfoValue("fileItem"));
-				Assert.Equal("Mono Runtime", window.InfoValue("nameItem"));
-				Assert.Equal("Mono Project", window.InfoValue("authorItem"));
-				Assert.Equal("Mono", window.InfoValue("partOfItem"));
-				Assert.Equal("0", window.InfoValue("securityItem"));
-				Assert.Equal("No", window.InfoValue("trojanItem"));
-				Assert.Equal("/usr/bin/mono-sgen", window.InfoValue("locationItem"));
-				window.Run(() => {
-					Assert.StartsWith("mono-sgen is the Mono runtime", window.Field<RichTextBox>("descValue").Text);
-					Assert.Equal("mono-sgen is needed by every .NET program that runs on this computer.",
-						window.Field<TextBox>("recValue").Text);
-					Assert.Equal("11/11 Items found", window.Field<Label>("progressLabel").Text);
-				});
+			fixture.SetRunValue(Registry.LocalMachine, "Run", "Missing", @"C:\Program Files\Gone\gone.exe /quiet");
+			try {
+				using (ProgramWindow window = new ProgramWindow(fixture)) {
+					window.Select("processList", "mono-sgen");
+					Assert.Equal("mono-sgen", window.InfoValue("fileItem"));
+					Assert.Equal("Mono Runtime", window.InfoValue("nameItem"));
+					Assert.Equal("Mono Project", window.InfoValue("authorItem"));
+					Assert.Equal("Mono", window.InfoValue("partOfItem"));
+					Assert.Equal("0", window.InfoValue("securityItem"));
+					Assert.Equal("No", window.InfoValue("trojanItem"));
+					Assert.Equal("/usr/bin/mono-sgen", window.InfoValue("locationItem"));
+					window.Run(() => {
+						Assert.StartsWith("mono-sgen is the Mono runtime", window.Field<RichTextBox>("descValue").Text);
+						Assert.Equal("mono-sgen is needed by every .NET program that runs on this computer.",
+							window.Field<TextBox>("recValue").Text);
+						Assert.Equal("11/11 Items found", window.Field<Label>("progressLabel").Text);
+					});
 
-				string unknown = window.Run(() => window.List("processList").Items.Cast<PListViewItem>()
-					.First(row => row.ID == fixture.Library.Id).Text);
-				window.Select("processList", unknown);
-				foreach (string item in new[] {"fileItem", "nameItem", "authorItem", "securityItem", "virusItem"}) {
-					Assert.Equal("Unknown", window.InfoValue(item));
+					window.Select("startupList", "gone.exe");
+					foreach (string item in new[] {"fileItem", "nameItem", "authorItem", "securityItem", "virusItem"}) {
+						Assert.Equal("Unknown", window.InfoValue(item));
+					}
+					Assert.Equal(@"c:\program files\gone\gone.exe", window.InfoValue("locationItem"));
+					window.Run(() => Assert.Equal("0/11 Items found", window.Field<Label>("progressLabel").Text));
 				}
-				window.Run(() => Assert.Equal("0/11 Items found", window.Field<Label>("progressLabel").Text));
+			} finally {
+				fixture.DeleteRunValue(Registry.LocalMachine, "Run", "Missing");
 			}
 		}
 

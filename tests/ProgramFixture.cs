@@ -22,7 +22,7 @@ namespace Processes.Tests {
 		public const string CURRENT_VERSION = @"SOFTWARE\Microsoft\Windows\CurrentVersion";
 		public readonly string Scratch;
 		public readonly string SearchURL;
-		public readonly Process Library;
+		private readonly Process library;
 
 		public ProgramFixture() {
 			Scratch = Path.Combine(Path.GetTempPath(), "psm-tests-" + Guid.NewGuid().ToString("N"));
@@ -39,7 +39,7 @@ namespace Processes.Tests {
 			free.Start();
 			int port = ((IPEndPoint) free.LocalEndpoint).Port;
 			free.Stop();
-			Library = Process.Start(new ProcessStartInfo("python3", "stubs/processlibrary.py " + port) {
+			library = Process.Start(new ProcessStartInfo("python3", "stubs/processlibrary.py " + port) {
 				WorkingDirectory = root, UseShellExecute = false });
 			SearchURL = "http://127.0.0.1:" + port + "/directory/";
 			ProgramWindow.WaitFor(() => {
@@ -76,7 +76,7 @@ namespace Processes.Tests {
 		}
 
 		public void Dispose() {
-			Library.Kill();
+			library.Kill();
 			Directory.Delete(Scratch, true);
 		}
 	}

@@ -23,16 +23,27 @@ namespace Processes.Tests {
 			Directory.CreateDirectory(Folder);
 			File.WriteAllText(Path.Combine(Folder, "searchURL.txt"), fixture.SearchURL);
 			Directory.SetCurrentDirectory(Folder);
+			ManualResetEvent shown = new ManualResetEvent(false);
 			thread = new Thread(() => {
 				form = new ProcessInfo();
+				form.Shown += (sender, e) => shown.Set();
 				Application.Run(form);
 			});
 			thread.SetApartmentState(ApartmentState.STA);
 			thread.Start();
-			WaitFor(() => !thread.IsAlive || form != null && form.IsHandleCreated && Run(() => form.Visible));
+			WaitFor(() => !thread.IsAlive || shown.WaitOne(0));
 			if (!thread.IsAlive) {
 				throw new InvalidOperationException("the window did not start");
 			}
+		}
+
+		/// <summary>
+		/// Stops the refresh, for tests that need the process list to hold still, and gives a
+		/// refresh already under way time to end.
+		/// </summary>
+		public void StopRefresh() {
+			Field<System.Timers.Timer>("refreshTimer").Stop();
+			Thread.Sleep(1000);
 		}
 
 		public ProcessInfo Form {
@@ -98,13 +109,31 @@ namespace Processes.Tests {
 			}
 		}
 
-		public void Dispose() {
-			if (!form.IsDisposed) {
-				Run(() => form.Close());
+		private void StopRowTimers() {
+			FieldInfo itemTimer = typeof(PListViewItem).GetField("itemTimer", MEMBERS);
+			foreach (string list in new[] {"processList", "startupList", "summaryList"}) {
+				foreach (ListViewItem row in List(list).Items) {
+					((System.Timers.Timer) itemTimer.GetValue(row))?.Stop();
+				}
 			}
-			thread.Join(10000);
+		}
+
+		/// <summary>
+		/// Closes the window and stops its timers and its rows' timers, which would otherwise go
+		/// on working on the closed window's rows during the tests that follow.
+		/// </summary>
+		public void Dispose() {
 			Field<System.Timers.Timer>("refreshTimer").Stop();
 			Field<System.Timers.Timer>("progressTimer").Stop();
+			if (form.IsDisposed) {
+				StopRowTimers();
+			} else {
+				Run(() => {
+					StopRowTimers();
+					form.Close();
+				});
+			}
+			thread.Join(10000);
 		}
 	}
 }

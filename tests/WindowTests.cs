@@ -67,7 +67,7 @@ namespace Processes.Tests {
 		[Fact]
 		public void ColumnClickSortsNamesAsTextAndMemoryAsNumbersAndReverses() {
 			using (ProgramWindow window = new ProgramWindow(fixture)) {
-				window.Field<System.Timers.Timer>("refreshTimer").Stop();
+				window.StopRefresh();
 				ListView list = window.List("processList");
 				Func<int, string[]> click = column => window.Run(() => {
 					window.Call("list_ColumnClick", list, new ColumnClickEventArgs(column));
@@ -100,25 +100,36 @@ namespace Processes.Tests {
 			fixture.SetRunValue(Registry.LocalMachine, "Run", "Missing", @"C:\Program Files\Gone\gone.exe /quiet");
 			try {
 				using (ProgramWindow window = new ProgramWindow(fixture)) {
-					window.Field<System.Timers.Timer>("refreshTimer").Stop();
+					window.StopRefresh();
 					Menu.MenuItemCollection menu = window.Field<ContextMenu>("itemMenu").MenuItems;
-					Action<string, string> rightClick = (listName, text) => window.Run(() => {
-						ListView list = window.List(listName);
-						ListViewItem item = list.Items.Cast<ListViewItem>().First(row => row.Text == text);
-						list.SelectedItems.Clear();
-						Rectangle bounds = item.Bounds;
-						window.Call("list_Click", list, new MouseEventArgs(MouseButtons.Right, 1, bounds.X + 2, bounds.Y + 2, 0));
-						window.Field<TabControl>("processControl").SelectedTab = (TabPage) list.Parent;
-						item.Selected = true;
-					});
-
+					// As a user does it: the row's tab is shown, then the row is right-clicked.
+					Action<ListView, ListViewItem> rightClick = (list, item) => {
+						window.Run(() => {
+							window.Field<TabControl>("processControl").SelectedTab = (TabPage) list.Parent;
+							list.SelectedItems.Clear();
+							item.EnsureVisible();
+						});
+						Point inside = Point.Empty;
+						ProgramWindow.WaitFor(() => window.Run(() => {
+							inside = new Point(item.Bounds.X + 2, item.Bounds.Y + 2);
+							return list.GetItemAt(inside.X, inside.Y) == item;
+						}));
+						window.Run(() => {
+							window.Call("list_Click", list, new MouseEventArgs(MouseButtons.Right, 1, inside.X, inside.Y, 0));
+							item.Selected = true;
+						});
+					};
 					ListView processes = window.List("processList");
+					ListView startup = window.List("startupList");
+					Func<string, ListViewItem> startupRow = text => window.Run(() =>
+						startup.Items.Cast<ListViewItem>().Single(row => row.Text == text));
+
 					PListViewItem ended = window.Run(() => Rows(processes).First(row =>
 						row.State == PListViewItem.RUNNING && row.ID != Process.GetCurrentProcess().Id));
-					rightClick("processList", ended.Text);
+					rightClick(processes, ended);
 					Assert.False(window.Run(() => menu[1].Enabled));
 					ended.State = PListViewItem.TERMINATED;
-					rightClick("processList", ended.Text);
+					rightClick(processes, ended);
 					Assert.True(window.Run(() => menu[1].Enabled));
 					window.Run(() => menu[1].PerformClick());
 					window.Run(() => {
@@ -126,13 +137,13 @@ namespace Processes.Tests {
 						Assert.Equal("File (" + processes.Items.Count + ")", processes.Columns[0].Text);
 					});
 
-					rightClick("startupList", "gone.exe");
+					rightClick(startup, startupRow("gone.exe"));
 					Assert.False(window.Run(() => menu[0].Enabled));
 					window.Run(() => menu[0].PerformClick());
-					rightClick("startupList", "tool.exe");
+					rightClick(startup, startupRow("tool.exe"));
 					Assert.True(window.Run(() => menu[0].Enabled));
 					window.Run(() => menu[0].PerformClick());
-					ProgramWindow.WaitFor(() => File.Exists(log));
+					ProgramWindow.WaitFor(() => File.Exists(log) && File.ReadAllText(log).Length > 0);
 					Assert.Equal("/Select," + tool, File.ReadAllText(log).Trim());
 				}
 			} finally {
