@@ -109,6 +109,7 @@ namespace Processes {
 		private MenuItem fileMenu;
 		private MenuItem optionsMenu;
 		private MenuItem saveItem;
+		private MenuItem downloadAllItem;
 		private MenuItem exitItem;
 		private MenuItem helpMenu;
 		private MenuItem aboutMenu;
@@ -1524,6 +1525,9 @@ namespace Processes {
 			this.searchWeb.Enabled = false;
 
 			downloaded = new ArrayList();
+			// Showing the Startup tab sorts its list, which downloadAllProcesses reads by index
+			// from its own thread; under Mono a list that has never been shown is not yet sorted.
+			processControl.SelectedIndex = STARTUP_PAGE;
 			
 			downloadThread = new Thread(new ThreadStart(this.downloadAllProcesses));
 			downloadThread.Start();
@@ -1630,6 +1634,7 @@ namespace Processes {
 			this.recValue = new TextBox();
 			this.mainMenu = new MainMenu(this.components);
 			this.fileMenu = new MenuItem();
+			this.downloadAllItem = new MenuItem();
 			this.exitItem = new MenuItem();
 			this.optionsMenu = new MenuItem();
 			this.saveItem = new MenuItem();
@@ -1708,12 +1713,19 @@ namespace Processes {
 			//
 			this.fileMenu.Index = 0;
 			this.fileMenu.MenuItems.AddRange(new MenuItem[] {
+							this.downloadAllItem,
 							this.exitItem});
 			this.fileMenu.Text = "&File";
 			//
+			// downloadAllItem
+			//
+			this.downloadAllItem.Index = 0;
+			this.downloadAllItem.Text = "Download &All";
+			this.downloadAllItem.Click += new System.EventHandler(this.downloadAll_Click);
+			//
 			// exitItem
 			//
-			this.exitItem.Index = 0;
+			this.exitItem.Index = 1;
 			this.exitItem.Text = "E&xit";
 			this.exitItem.Click += new System.EventHandler(this.exitItem_Click);
 			//

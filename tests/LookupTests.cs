@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using Microsoft.Win32;
 using Xunit;
@@ -104,6 +105,41 @@ namespace Processes.Tests {
 				window.Run(() => window.Field<Button>("updateInfo").PerformClick());
 				Assert.Equal("Mono Project", window.InfoValue("authorItem"));
 				Assert.Contains("Mono Project", File.ReadAllText(saved));
+			}
+		}
+
+		[Fact]
+		public void DownloadAllLooksUpEachNameOfBothListsOnce() {
+			fixture.SetRunValue(Registry.LocalMachine, "Run", "Updater", @"C:\Program Files\Helper\winupdate32.exe -boot");
+			fixture.SetRunValue(Registry.LocalMachine, "Run", "Mono", "/usr/bin/mono-sgen");
+			fixture.SetRunValue(Registry.LocalMachine, "Run", "Missing", @"C:\Program Files\Gone\gone.exe /quiet");
+			try {
+				using (ProgramWindow window = new ProgramWindow(fixture)) {
+					window.StopRefresh();
+					int self = System.Diagnostics.Process.GetCurrentProcess().Id;
+					window.Run(() => {
+						// Only this test's own process stays listed, so that the run is short.
+						ListView processes = window.List("processList");
+						PListViewItem own = processes.Items.Cast<PListViewItem>().Single(row => row.ID == self);
+						processes.Items.Clear();
+						processes.Items.Add(own);
+						window.Field<MenuItem>("fileMenu").MenuItems.Cast<MenuItem>()
+							.Single(item => item.Text == "Download &All").PerformClick();
+					});
+					ProgramWindow.WaitFor(() => !window.Field<Thread>("downloadThread").IsAlive);
+					Assert.Equal(new[] {"mono-sgen", "gone.exe", "winupdate32.exe"},
+						window.Field<System.Collections.ArrayList>("downloaded").Cast<string>());
+					window.Run(() => {
+						Assert.Equal(new[] {"mono-sgen", "winupdate32.exe"}, window.List("summaryList").Items
+							.Cast<ListViewItem>().Select(row => row.Text).OrderBy(text => text));
+						Assert.True(window.Field<Button>("updateInfo").Enabled);
+						Assert.True(window.Field<Button>("searchWeb").Enabled);
+					});
+				}
+			} finally {
+				fixture.DeleteRunValue(Registry.LocalMachine, "Run", "Updater");
+				fixture.DeleteRunValue(Registry.LocalMachine, "Run", "Mono");
+				fixture.DeleteRunValue(Registry.LocalMachine, "Run", "Missing");
 			}
 		}
 	}
