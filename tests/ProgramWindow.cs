@@ -58,10 +58,6 @@ namespace Processes.Tests {
 			return (T) typeof(ProcessInfo).GetField(name, MEMBERS).GetValue(form);
 		}
 
-		public void SetField(string name, object value) {
-			typeof(ProcessInfo).GetField(name, MEMBERS).SetValue(form, value);
-		}
-
 		/// <summary>
 		/// Calls a private method of the window on its own thread.
 		/// </summary>
