@@ -50,7 +50,7 @@ namespace Processes.Tests {
 					window.Run(() => Assert.Equal("0/11 Items found", window.Field<Label>("progressLabel").Text));
 				}
 			} finally {
-				fixture.DeleteRunValue(Registry.LocalMachine, "Run", "Missing");
+				fixture.DeleteRunValues();
 			}
 		}
 
@@ -83,9 +83,7 @@ namespace Processes.Tests {
 					Assert.Equal("CHECK LOCATION", Risk(window, "ctfmon.exe"));
 				}
 			} finally {
-				fixture.DeleteRunValue(Registry.LocalMachine, "Run", "Updater");
-				fixture.DeleteRunValue(Registry.LocalMachine, "Run", "Host");
-				fixture.DeleteRunValue(Registry.LocalMachine, "Run", "CTF");
+				fixture.DeleteRunValues();
 			}
 		}
 
@@ -137,9 +135,7 @@ namespace Processes.Tests {
 					});
 				}
 			} finally {
-				fixture.DeleteRunValue(Registry.LocalMachine, "Run", "Updater");
-				fixture.DeleteRunValue(Registry.LocalMachine, "Run", "Mono");
-				fixture.DeleteRunValue(Registry.LocalMachine, "Run", "Missing");
+				fixture.DeleteRunValues();
 			}
 		}
 	}

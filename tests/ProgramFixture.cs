@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
@@ -23,6 +24,7 @@ namespace Processes.Tests {
 		public readonly string Scratch;
 		public readonly string SearchURL;
 		private readonly Process library;
+		private readonly List<Tuple<RegistryKey, string, string>> runValues = new List<Tuple<RegistryKey, string, string>>();
 
 		public ProgramFixture() {
 			Scratch = Path.Combine(Path.GetTempPath(), "psm-tests-" + Guid.NewGuid().ToString("N"));
@@ -60,6 +62,7 @@ namespace Processes.Tests {
 			using (RegistryKey key = hive.CreateSubKey(CURRENT_VERSION + "\\" + keyName)) {
 				key.SetValue(name, value);
 			}
+			runValues.Add(Tuple.Create(hive, keyName, name));
 			string store = hive == Registry.LocalMachine
 				? Path.Combine(Environment.GetEnvironmentVariable("MONO_REGISTRY_PATH"), "LocalMachine")
 				: Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), ".mono/registry/CurrentUser");
@@ -69,10 +72,16 @@ namespace Processes.Tests {
 			}
 		}
 
-		public void DeleteRunValue(RegistryKey hive, string keyName, string name) {
-			using (RegistryKey key = hive.OpenSubKey(CURRENT_VERSION + "\\" + keyName, true)) {
-				key.DeleteValue(name, false);
+		/// <summary>
+		/// Deletes every value that SetRunValue added.
+		/// </summary>
+		public void DeleteRunValues() {
+			foreach (Tuple<RegistryKey, string, string> value in runValues) {
+				using (RegistryKey key = value.Item1.OpenSubKey(CURRENT_VERSION + "\\" + value.Item2, true)) {
+					key.DeleteValue(value.Item3, false);
+				}
 			}
+			runValues.Clear();
 		}
 
 		public void Dispose() {

@@ -72,9 +72,7 @@ namespace Processes.Tests {
 					});
 				}
 			} finally {
-				fixture.DeleteRunValue(Registry.LocalMachine, "Run", "CTF Loader");
-				fixture.DeleteRunValue(Registry.CurrentUser, "Run", "ctfmon");
-				fixture.DeleteRunValue(Registry.CurrentUser, "RunOnce", "Setup");
+				fixture.DeleteRunValues();
 				if (created) {
 					Directory.Delete("/Documents and Settings", true);
 				} else {

@@ -147,8 +147,7 @@ namespace Processes.Tests {
 					Assert.Equal("/Select," + tool, File.ReadAllText(log).Trim());
 				}
 			} finally {
-				fixture.DeleteRunValue(Registry.LocalMachine, "Run", "Tool");
-				fixture.DeleteRunValue(Registry.LocalMachine, "Run", "Missing");
+				fixture.DeleteRunValues();
 			}
 		}
 
