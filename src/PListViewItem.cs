@@ -102,11 +102,18 @@ namespace Processes
 		}
 
 		/// <summary>
-		/// Runs once, 10 s after StartTimer, on a thread-pool thread instead of the UI thread. Blue
-		/// rows turn italic and green rows go back to regular. Other colours keep their font.
+		/// Runs once, 10 s after StartTimer. The timer fires on a thread-pool thread, so a row shown
+		/// in a list is restyled on that list's UI thread. Blue rows turn italic and green rows go
+		/// back to regular. Other colours keep their font.
 		/// </summary>
 		private void itemTimer_Tick(object sender, System.Timers.ElapsedEventArgs e)
 		{
+			if (this.ListView != null && this.ListView.InvokeRequired)
+			{
+				this.ListView.BeginInvoke(new System.Timers.ElapsedEventHandler(this.itemTimer_Tick), 
+					new object[] {sender, e});
+				return;
+			}
 			//switch the font if the item has just been added
 			//(indicated by its Blue fore color)
 			if (this.ForeColor == System.Drawing.Color.Blue)

@@ -175,11 +175,13 @@ namespace Processes {
 
 			progressTimer = new System.Timers.Timer();
 			progressTimer.Interval = 100;
+			progressTimer.SynchronizingObject = this;
 
 			progressTimer.Elapsed += new System.Timers.ElapsedEventHandler(progressTimer_Tick);
 
 			refreshTimer = new System.Timers.Timer();
 			refreshTimer.Interval = 5000;
+			refreshTimer.SynchronizingObject = this;
 
 			refreshTimer.Elapsed += new System.Timers.ElapsedEventHandler(refreshTimer_Tick);
             refreshTimer.Start();
@@ -1496,8 +1498,8 @@ namespace Processes {
 		}
 
 		/// <summary>
-		/// Runs every 5000 ms on a System.Timers thread pool thread, and is skipped while
-		/// processing is true.
+		/// Runs every 5000 ms on the UI thread, which refreshTimer's SynchronizingObject hands it
+		/// to, and is skipped while processing is true.
 		/// </summary>
 		private void refreshTimer_Tick(object sender, System.Timers.ElapsedEventArgs e) {
 			if (refreshTimer.Enabled && !processing) {

@@ -48,6 +48,22 @@ namespace Processes.Tests {
 					}
 					Assert.Equal(@"c:\program files\gone\gone.exe", window.InfoValue("locationItem"));
 					window.Run(() => Assert.Equal("0/11 Items found", window.Field<Label>("progressLabel").Text));
+
+					// A lookup holds the window's thread while the progress bar runs; its steps
+					// wait for that thread instead of changing the bar from the timer's.
+					System.Timers.Timer progress = window.Field<System.Timers.Timer>("progressTimer");
+					int steps = 0, offThread = 0;
+					progress.Elapsed += (sender, e) => {
+						steps++;
+						offThread += window.Form.InvokeRequired ? 1 : 0;
+					};
+					window.Run(() => {
+						progress.Start();
+						Thread.Sleep(500);
+						progress.Stop();
+					});
+					ProgramWindow.WaitFor(() => steps > 0);
+					Assert.Equal(0, offThread);
 				}
 			} finally {
 				fixture.DeleteRunValues();

@@ -39,28 +39,38 @@ namespace Processes.Tests {
 
 		[Fact]
 		public void RefreshMarksNewProcessesGreenAndEndedOnesBlue() {
-			using (ProgramWindow window = new ProgramWindow(fixture)) {
-				// A copy of sleep under a name of its own, so no other process shares its row.
-				string copy = Path.Combine(window.Folder, "psm-sleeper");
-				File.Copy("/bin/sleep", copy);
-				Process.Start("chmod", "+x " + copy).WaitForExit();
-				Process sleeper = Process.Start(copy, "60");
-				ListView list = window.List("processList");
-				Func<PListViewItem> row = () => window.Run(() => Rows(list).SingleOrDefault(r => r.ID == sleeper.Id));
-				ProgramWindow.WaitFor(() => row() != null);
-				window.Run(() => {
-					Assert.Equal("psm-sleeper", row().Name);
-					Assert.Equal(PListViewItem.JUST_ADDED, row().State);
-					Assert.Equal(Color.Green, row().ForeColor);
-					Assert.True(row().Font.Bold);
-				});
+			// Mono's own check: a control changed off the window's thread throws.
+			Control.CheckForIllegalCrossThreadCalls = true;
+			try {
+				using (ProgramWindow window = new ProgramWindow(fixture)) {
+					// A copy of sleep under a name of its own, so no other process shares its row.
+					string copy = Path.Combine(window.Folder, "psm-sleeper");
+					File.Copy("/bin/sleep", copy);
+					Process.Start("chmod", "+x " + copy).WaitForExit();
+					Process sleeper = Process.Start(copy, "60");
+					ListView list = window.List("processList");
+					Func<PListViewItem> row = () => window.Run(() => Rows(list).SingleOrDefault(r => r.ID == sleeper.Id));
+					ProgramWindow.WaitFor(() => row() != null);
+					window.Run(() => {
+						Assert.Equal("psm-sleeper", row().Name);
+						Assert.Equal(PListViewItem.JUST_ADDED, row().State);
+						Assert.Equal(Color.Green, row().ForeColor);
+						Assert.True(row().Font.Bold);
+						Assert.Equal("File (" + list.Items.Count + ")", list.Columns[0].Text);
+					});
+					// Ten seconds on, the row's timer sets a new row back to a regular font.
+					ProgramWindow.WaitFor(() => window.Run(() => !row().Font.Bold));
 
-				sleeper.Kill();
-				ProgramWindow.WaitFor(() => row().State == PListViewItem.TERMINATED);
-				window.Run(() => {
-					Assert.Equal(Color.Blue, row().ForeColor);
-					Assert.Contains(row(), Rows(list));
-				});
+					sleeper.Kill();
+					ProgramWindow.WaitFor(() => row().State == PListViewItem.TERMINATED);
+					window.Run(() => {
+						Assert.Equal(Color.Blue, row().ForeColor);
+						Assert.Contains(row(), Rows(list));
+					});
+					ProgramWindow.WaitFor(() => window.Run(() => row().Font.Italic));
+				}
+			} finally {
+				Control.CheckForIllegalCrossThreadCalls = false;
 			}
 		}
 
