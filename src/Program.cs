@@ -945,9 +945,10 @@ namespace Processes {
 							}
 						line = line.Replace("Determining whether this", "\r\n\r\nDetermining whether this");
 						line = line.Replace("(", "");
-						// Hashtable.Add throws on a duplicate key, so a label seen twice ends
-						// parsing here; the exception is logged by the catch in download and the
-						// later fields are not shown.
+						// A label seen again further down the page keeps its first value.
+						if (itemsTable.ContainsKey(itemFound)) {
+							continue;
+						}
 						itemsTable.Add(itemFound, line);
 						itemsFound++;
 						// Stops once all TOTAL_ITEMS labels are found, which keeps later text on

@@ -111,10 +111,13 @@ namespace Processes.Tests {
 				string saved = Path.Combine(window.Folder, "Download/mono-sgen.html");
 				Assert.Contains("Mono Project", File.ReadAllText(saved));
 
-				File.WriteAllText(saved, File.ReadAllText(saved).Replace("Mono Project", "Saved Copy"));
+				// A label that stands twice keeps its first value, and the labels after it are read.
+				File.WriteAllText(saved, File.ReadAllText(saved).Replace("Mono Project",
+					"Saved Copy</td></tr><tr><td>Author:</td><td>Second Copy"));
 				window.Run(() => window.List("processList").SelectedItems[0].Selected = false);
 				window.Select("processList", "mono-sgen");
 				Assert.Equal("Saved Copy", window.InfoValue("authorItem"));
+				Assert.Equal("Mono", window.InfoValue("partOfItem"));
 
 				window.Run(() => window.Field<Button>("updateInfo").PerformClick());
 				Assert.Equal("Mono Project", window.InfoValue("authorItem"));
