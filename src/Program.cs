@@ -264,9 +264,11 @@ namespace Processes {
 			string loc = @"SOFTWARE\Microsoft\Windows\CurrentVersion";
 			Microsoft.Win32.RegistryKey regKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(loc, false);
 			addRegStartupItems(regKey, loc, 0);
+			regKey.Close();
 
 			regKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(loc, false);
 			addRegStartupItems(regKey, loc, 1);
+			regKey.Close();
 
 			string[] drives = Directory.GetLogicalDrives();
 			string dir = @"Documents and Settings\All Users\Start Menu\Programs\Startup";
@@ -345,6 +347,7 @@ namespace Processes {
 							startupList.Items.Add(startupItem);
 						}
 					}
+					subKey.Close();
 				}	
 			}
 		}
@@ -708,7 +711,7 @@ namespace Processes {
 		/// the raw page is also written as &lt;name&gt;.html.
 		/// </summary>
 		private void download(string pName) {
-			string postData = "files=" + pName;
+			string postData = "files=" + Uri.EscapeDataString(pName);
 			
 			ASCIIEncoding encoding=new ASCIIEncoding();
             
@@ -722,7 +725,7 @@ namespace Processes {
 			Directory.SetCurrentDirectory(dowDir);
 
 			
-			string referer = referers[random.Next(referers.Length-1)];
+			string referer = referers[random.Next(referers.Length)];
 			
 			// Prepare web request...
 			Stream newStream = null;
@@ -867,9 +870,12 @@ namespace Processes {
 
 		private void parseFromFile(string file) {
 			StreamReader sr = new StreamReader(file);
-			string str = sr.ReadToEnd();
-			parseHTML(str);
-			sr.Close();
+			try {
+				string str = sr.ReadToEnd();
+				parseHTML(str);
+			} finally {
+				sr.Close();
+			}
 		}
 
 		/// <summary>
@@ -1000,9 +1006,8 @@ namespace Processes {
 				populateInfo(itemsTable, selItem.Name);
 			}
 			
-			// && binds tighter than ||, so this branch also runs for a description starting with
-			// Unknown even when a threat was found, and that sets the risk again.
-			if (!threat && itemsTable.ContainsKey(DESCRIPTION_c) || descValue.Text.StartsWith(UNKNOWN)) {
+			// Only a page with no threat sets the risk here; a threat keeps SECURITY_RISK.
+			if (!threat && (itemsTable.ContainsKey(DESCRIPTION_c) || descValue.Text.StartsWith(UNKNOWN))) {
 				if (selItem != null) {
 					// Ordered checks: the word " virus" anywhere gives CHECK_LOCATION ahead of the
 					// Unknown test.
@@ -1211,19 +1216,18 @@ namespace Processes {
 					string name = "";
 					
 					// Modules can throw Win32Exception for protected or system processes; the row
-					// is then added with an empty path, and the name stays empty because the
-					// fallback is inside the try.
+					// is then added with an empty path and the bare process name.
 					try {
 						path = process.Modules[0].FileName;
 						path = path.Replace(@"\??\", "");
 						String[] file2Loc = getFileAndLocation(path);
 						name = file2Loc[0];
 						path = file2Loc[1];
-						if (name.Equals("")){
-							name = process.ProcessName;
-						}
 						
 					} catch (System.ComponentModel.Win32Exception) {
+					}
+					if (name.Equals("")){
+						name = process.ProcessName;
 					}
 					
 					
@@ -1375,6 +1379,7 @@ namespace Processes {
 			if (item != null && item.Equals(locationItem)) {
 				
 				if (item.SubItems[1].Text != "") {
+					locationToolTip.Dispose();
 					locationToolTip = new ToolTip();
 					locationToolTip.SetToolTip(processInfoList, item.SubItems[1].Text);
 					locationToolTip.AutoPopDelay = 10000;
