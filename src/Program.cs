@@ -19,8 +19,8 @@ namespace Processes {
 		private const string PROCESS_FILE  = "Process File:";
 		private const string PROCESS_NAME  = "Process Name:";
 		
-		private const string DESCRIPTION_c = "Description";
-		private const string RECOMMENDATION_c = "Recommendation";
+		private const string DESCRIPTION = "Description";
+		private const string RECOMMENDATION = "Recommendation";
 		private const string AUTHOR        = "Author:";
 		private const string PART_OF       = "Part of:";
 		private const string SECURITY_RISK = "Secuirty Risk (0-5):";
@@ -624,9 +624,9 @@ namespace Processes {
 			ListView list = getCurrentList();
 			PListViewItem curItem = (PListViewItem) list.SelectedItems[0];
 			locationItem.SubItems[ITEM_VALUE].Text     = curItem.Location;
-			string d = itemsTable.ContainsKey(DESCRIPTION_c)?(string) itemsTable[DESCRIPTION_c]:name; 
+			string d = itemsTable.ContainsKey(DESCRIPTION)?(string) itemsTable[DESCRIPTION]:name; 
 			highlightDescription(d);
-			recValue.Text = itemsTable.ContainsKey(RECOMMENDATION_c)?(string)itemsTable[RECOMMENDATION_c]:UNKNOWN;
+			recValue.Text = itemsTable.ContainsKey(RECOMMENDATION)?(string)itemsTable[RECOMMENDATION]:UNKNOWN;
 			
 			if (!fileItem.SubItems[ITEM_VALUE].Text.Equals(UNKNOWN) && 
 						!fileItem.SubItems[ITEM_VALUE].Text.ToLower().Equals(name.ToLower()) 
@@ -914,7 +914,7 @@ namespace Processes {
 							// Description and Recommendation may run over several text nodes;
 							// extra nodes are gathered until a closing marker or until more than
 							// four are held.
-							if (itemFound.Equals(DESCRIPTION_c) || itemFound.Equals(RECOMMENDATION_c)) {
+							if (itemFound.Equals(DESCRIPTION) || itemFound.Equals(RECOMMENDATION)) {
 								ArrayList lines = new ArrayList();
 								string current = null;
 								bool addLines = true;
@@ -1007,7 +1007,7 @@ namespace Processes {
 			}
 			
 			// Only a page with no threat sets the risk here; a threat keeps SECURITY_RISK.
-			if (!threat && (itemsTable.ContainsKey(DESCRIPTION_c) || descValue.Text.StartsWith(UNKNOWN))) {
+			if (!threat && (itemsTable.ContainsKey(DESCRIPTION) || descValue.Text.StartsWith(UNKNOWN))) {
 				if (selItem != null) {
 					// Ordered checks: the word " virus" anywhere gives CHECK_LOCATION ahead of the
 					// Unknown test.
@@ -1139,10 +1139,10 @@ namespace Processes {
 				itemFound = PROCESS_FILE;
 			} else if (line.Equals(PROCESS_NAME.ToLower())) {
 				itemFound = PROCESS_NAME;
-			} else if (line.Equals(DESCRIPTION_c.ToLower())) {
-				itemFound = DESCRIPTION_c;
-			} else if (line.Equals(RECOMMENDATION_c.ToLower())) {
-				itemFound = RECOMMENDATION_c;
+			} else if (line.Equals(DESCRIPTION.ToLower())) {
+				itemFound = DESCRIPTION;
+			} else if (line.Equals(RECOMMENDATION.ToLower())) {
+				itemFound = RECOMMENDATION;
 			} else if (line.Equals(AUTHOR.ToLower())) {
 				itemFound = AUTHOR;
 			} else if (line.Equals(PART_OF.ToLower())) {
