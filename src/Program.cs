@@ -88,7 +88,7 @@ namespace Processes {
 		private ListViewItem locationItem;
 		private ToolTip locationToolTip;
 		
-		private ColumnHeader   column01;
+		private ColumnHeader   cTag;
 		private ColumnHeader   cValue;
 		private Label      description;
 		private RichTextBox    descValue;
@@ -121,7 +121,7 @@ namespace Processes {
 		private int itemsFound;
 		private bool rightClick;
 		private PListViewItem previousItem;
-		private Button cancelDownload;
+		private Button closeWindow;
 
 		private bool downloadingAll;
 		private Thread downloadThread;
@@ -143,7 +143,7 @@ namespace Processes {
 		private readonly Regex SPACES = new Regex("[ ]+");
 		private readonly Regex HIGHLIGHTS = new Regex("[ \r\n]");
 		private Sunisoft.IrisSkin.SkinEngine skinEngine1;
-		private MenuItem menuItem1;
+		private MenuItem helpItem;
 		
 		private Random random = new Random();
 		private string[] referers = {"http://www.google.com/url?sa=D&q=", "http://www.yahoo.com", "http://www.msn.com", "http://www.excite.com", "http://www.lycos.com"};
@@ -426,7 +426,7 @@ namespace Processes {
 			locationToolTip.AutoPopDelay = 5000;
 			
 			
-			processInfoList.Columns.AddRange(new ColumnHeader[] {column01,cValue});
+			processInfoList.Columns.AddRange(new ColumnHeader[] {cTag,cValue});
 			processInfoList.Items.AddRange(
 								new System.Windows.Forms.ListViewItem[] {
 									fileItem,
@@ -1544,7 +1544,7 @@ namespace Processes {
 		/// <summary>
 		/// Disposes the form, which closes the window.
 		/// </summary>
-		private void cancelDownload_Click(object sender, EventArgs e) {
+		private void closeWindow_Click(object sender, EventArgs e) {
 			base.Dispose();
 		}
 		
@@ -1635,7 +1635,7 @@ namespace Processes {
 		private void InitializeComponent() {
 			this.components = new System.ComponentModel.Container();
 			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ProcessInfo));
-			this.column01 = new ColumnHeader();
+			this.cTag = new ColumnHeader();
 			this.cValue = new ColumnHeader();
 			this.description = new Label();
 			this.recommendation = new Label();
@@ -1648,13 +1648,13 @@ namespace Processes {
 			this.saveItem = new MenuItem();
 			this.helpMenu = new MenuItem();
 			this.aboutMenu = new MenuItem();
-			this.menuItem1 = new MenuItem();
+			this.helpItem = new MenuItem();
 			this.updateInfo = new Button();
 			this.progressBar = new ProgressBar();
 			this.progressLabel = new Label();
 			this.descValue = new RichTextBox();
 			this.countLabel = new Label();
-			this.cancelDownload = new Button();
+			this.closeWindow = new Button();
 			this.processList = new ListView();
 			this.processInfoList = new ListView();
 			this.processControl = new TabControl();
@@ -1672,10 +1672,10 @@ namespace Processes {
 			this.summaryPage.SuspendLayout();
 			this.SuspendLayout();
 			//
-			// column01
+			// cTag
 			//
-			this.column01.Text = "Tag";
-			this.column01.Width = 125;
+			this.cTag.Text = "Tag";
+			this.cTag.Width = 125;
 			//
 			// cValue
 			//
@@ -1755,7 +1755,7 @@ namespace Processes {
 			this.helpMenu.Index = 2;
 			this.helpMenu.MenuItems.AddRange(new MenuItem[] {
 							this.aboutMenu,
-							this.menuItem1});
+							this.helpItem});
 			this.helpMenu.Text = "&Help";
 			this.helpMenu.Click += new System.EventHandler(this.helpMenu_Click);
 			//
@@ -1765,11 +1765,11 @@ namespace Processes {
 			this.aboutMenu.Text = "&About";
 			this.aboutMenu.Click += new System.EventHandler(this.aboutItem_Click);
 			//
-			// menuItem1
+			// helpItem
 			//
-			this.menuItem1.Index = 1;
-			this.menuItem1.Text = "Help";
-			this.menuItem1.Click += new System.EventHandler(this.menuItem1_Click);
+			this.helpItem.Index = 1;
+			this.helpItem.Text = "Help";
+			this.helpItem.Click += new System.EventHandler(this.helpItem_Click);
 			//
 			// updateInfo
 			//
@@ -1818,15 +1818,15 @@ namespace Processes {
 			this.countLabel.Text = "Running Processes:";
 			this.countLabel.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
 			//
-			// cancelDownload
+			// closeWindow
 			//
-			this.cancelDownload.Enabled = true;
-			this.cancelDownload.Location = new System.Drawing.Point(576, 508);
-			this.cancelDownload.Name = "cancelDownload";
-			this.cancelDownload.Size = new System.Drawing.Size(72, 21);
-			this.cancelDownload.TabIndex = 15;
-			this.cancelDownload.Text = "Close";
-			this.cancelDownload.Click += new System.EventHandler(this.cancelDownload_Click);
+			this.closeWindow.Enabled = true;
+			this.closeWindow.Location = new System.Drawing.Point(576, 508);
+			this.closeWindow.Name = "closeWindow";
+			this.closeWindow.Size = new System.Drawing.Size(72, 21);
+			this.closeWindow.TabIndex = 15;
+			this.closeWindow.Text = "Close";
+			this.closeWindow.Click += new System.EventHandler(this.closeWindow_Click);
 			//
 			// processList
 			//
@@ -1955,7 +1955,7 @@ namespace Processes {
 			this.Controls.Add(this.searchWeb);
 			this.Controls.Add(this.processControl);
 			this.Controls.Add(this.processInfoList);
-			this.Controls.Add(this.cancelDownload);
+			this.Controls.Add(this.closeWindow);
 			this.Controls.Add(this.countLabel);
 			this.Controls.Add(this.descValue);
 			this.Controls.Add(this.progressLabel);
@@ -1987,7 +1987,7 @@ namespace Processes {
 		
 		}
 
-		private void menuItem1_Click(object sender, EventArgs e) {
+		private void helpItem_Click(object sender, EventArgs e) {
 			string helptext = "";
 			helptext += "\n\nSelect an item from the left list and information about the Process will be downloaded and shown.";
 			helptext += "\n\nSelect Options->Save HTML Files to save the downloaded information to your computer's current Directory.";
