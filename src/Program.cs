@@ -147,7 +147,7 @@ namespace Processes {
 		
 		private Random random = new Random();
 		private string[] referers = {"http://www.google.com/url?sa=D&q=", "http://www.yahoo.com", "http://www.msn.com", "http://www.excite.com", "http://www.lycos.com"};
-		private string exeDir =  Directory.GetCurrentDirectory();
+		private string workDir =  Directory.GetCurrentDirectory();
 		private ArrayList threats = new ArrayList();
 		private ArrayList downloaded = new ArrayList();
 
@@ -293,10 +293,10 @@ namespace Processes {
 						// A shortcut is listed under its own file name without ".lnk", and its
 						// target path is what gets parsed.
 						if (file.EndsWith(".lnk")) {
-							IWshShortcut wsC = (IWshShortcut) wShell.CreateShortcut(proc);
+							IWshShortcut shortcut = (IWshShortcut) wShell.CreateShortcut(proc);
 							proc = file.Replace(".lnk", "");
 							name = proc.Substring(proc.LastIndexOf(@"\")+1);
-							proc = wsC.TargetPath;
+							proc = shortcut.TargetPath;
 						}
 						
 						String[] file2Loc = getFileAndLocation(proc);
@@ -334,15 +334,15 @@ namespace Processes {
 								"\\" + keyName, false);
 					}
 					
-					foreach (string var in subKey.GetValueNames()) {
-						string val = subKey.GetValue(var).ToString();
+					foreach (string valueName in subKey.GetValueNames()) {
+						string val = subKey.GetValue(valueName).ToString();
 						
 						String[] file2Loc = getFileAndLocation(val);
 						string fname = file2Loc[0];
 						string floc = file2Loc[1];
 						val = floc;
 						
-						PListViewItem startupItem = new PListViewItem(fname, var, val);
+						PListViewItem startupItem = new PListViewItem(fname, valueName, val);
 						if (!startupList.Items.Contains(startupItem)){
 							startupList.Items.Add(startupItem);
 						}
@@ -372,24 +372,24 @@ namespace Processes {
 				
 				// ".exe " (with the space) marks a path followed by arguments; a path that ends in
 				// ".exe" with nothing after it falls through to Path.GetFileName below.
-				int lastIndex = proc.LastIndexOf(".exe ");
-				int lastIndex2 = proc.LastIndexOf(".dll,");
+				int exeIndex = proc.LastIndexOf(".exe ");
+				int dllIndex = proc.LastIndexOf(".dll,");
 
-				if (lastIndex >= 0) {
+				if (exeIndex >= 0) {
 					int lastSlash = proc.LastIndexOf(@"\");
 					// The trim happens only when the last backslash comes before the extension, so
 					// a backslash inside the arguments leaves proc untrimmed and name empty.
-					if (lastSlash < lastIndex) {
-						// Example: "c:\prog\app.exe -min" has lastIndex 11 and lastSlash 7, giving
+					if (lastSlash < exeIndex) {
+						// Example: "c:\prog\app.exe -min" has exeIndex 11 and lastSlash 7, giving
 						// proc "c:\prog\app.exe" and name Substring(8, 7) = "app.exe".
-						proc = proc.Substring(0, lastIndex + 4);
-						name = proc.Substring(lastSlash+1, lastIndex + 3 - lastSlash);
+						proc = proc.Substring(0, exeIndex + 4);
+						name = proc.Substring(lastSlash+1, exeIndex + 3 - lastSlash);
 					}
-				} else if (lastIndex2 >= 0) {
-						int lastSlash2 = proc.LastIndexOf(@"\");
-						if (lastSlash2 < lastIndex2) {
-							proc = proc.Substring(0, lastIndex2 + 4);
-							name = proc.Substring(lastSlash2+1, lastIndex2 + 3 - lastSlash2);
+				} else if (dllIndex >= 0) {
+						int lastSlash = proc.LastIndexOf(@"\");
+						if (lastSlash < dllIndex) {
+							proc = proc.Substring(0, dllIndex + 4);
+							name = proc.Substring(lastSlash+1, dllIndex + 3 - lastSlash);
 						}	
 				} else {
 					name = Path.GetFileName(proc);
@@ -520,13 +520,13 @@ namespace Processes {
 		}
 		
 		private string createDownloadDir() {
-			string dowDir = exeDir + "/Download";
+			string downloadDir = workDir + "/Download";
 			
-			if (!Directory.Exists(dowDir)) {
-				Directory.CreateDirectory(dowDir).ToString();
+			if (!Directory.Exists(downloadDir)) {
+				Directory.CreateDirectory(downloadDir).ToString();
 			}
 
-			return dowDir;
+			return downloadDir;
 		}
 		
 		/// <summary>
@@ -624,8 +624,8 @@ namespace Processes {
 			ListView list = getCurrentList();
 			PListViewItem curItem = (PListViewItem) list.SelectedItems[0];
 			locationItem.SubItems[ITEM_VALUE].Text     = curItem.Location;
-			string d = itemsTable.ContainsKey(DESCRIPTION)?(string) itemsTable[DESCRIPTION]:name; 
-			highlightDescription(d);
+			string desc = itemsTable.ContainsKey(DESCRIPTION)?(string) itemsTable[DESCRIPTION]:name; 
+			highlightDescription(desc);
 			recValue.Text = itemsTable.ContainsKey(RECOMMENDATION)?(string)itemsTable[RECOMMENDATION]:UNKNOWN;
 			
 			if (!fileItem.SubItems[ITEM_VALUE].Text.Equals(UNKNOWN) && 
@@ -719,10 +719,10 @@ namespace Processes {
 			byte[] data=encoding.GetBytes(postData);
 			
 			
-			string dowDir = createDownloadDir();
+			string downloadDir = createDownloadDir();
 			// The current directory is set to the Download folder so the relative <name>.html path
 			// used below and by parseFromFile resolves there.
-			Directory.SetCurrentDirectory(dowDir);
+			Directory.SetCurrentDirectory(downloadDir);
 
 			
 			string referer = referers[random.Next(referers.Length)];
@@ -894,18 +894,18 @@ namespace Processes {
 			MatchCollection mc = FILE_VALUES.Matches(text);
 			ArrayList fileValues = formatMC(mc);
 			
-			IEnumerator enumera = fileValues.GetEnumerator();
+			IEnumerator nodeEnum = fileValues.GetEnumerator();
 			
 			// The for counter bounds the pass, but the enumerator may advance several times per
 			// turn, for the label, its value and any further Description or Recommendation nodes,
 			// and MoveNext returning false ends the work.
 			for (int i = 0; i < fileValues.Count; i++) {
-				if (enumera.MoveNext() && enumera.Current is string) {
-					string line = (string)enumera.Current;
+				if (nodeEnum.MoveNext() && nodeEnum.Current is string) {
+					string line = (string)nodeEnum.Current;
 					if (!line.Equals("")) {
 						string itemFound = valueFound(line);
-						if (itemFound != null && enumera.MoveNext()) {
-							line = (string)enumera.Current;
+						if (itemFound != null && nodeEnum.MoveNext()) {
+							line = (string)nodeEnum.Current;
 						
 							line = line.Replace(" ( ", "");
 							line = line.Replace("( ", "");
@@ -918,8 +918,8 @@ namespace Processes {
 								ArrayList lines = new ArrayList();
 								string current = null;
 								bool addLines = true;
-								while (addLines && enumera.MoveNext()) {
-									current = (string)enumera.Current;
+								while (addLines && nodeEnum.MoveNext()) {
+									current = (string)nodeEnum.Current;
 									
 									if (current.Equals("Note")) {
 										if (lines.Count > 0){
@@ -973,12 +973,12 @@ namespace Processes {
 				selItem = (PListViewItem)list.SelectedItems[0];
 			}
 			ICollection contents = itemsTable.Values;
-			IEnumerator cIENum = contents.GetEnumerator(); 
+			IEnumerator valueEnum = contents.GetEnumerator(); 
 			bool threat = false;
 			// Any value that reads "yes" once spaces and "(" are removed marks a threat, whichever
 			// field it came from.
-			while (cIENum.MoveNext() && !threat) {
-				string value = ((string)cIENum.Current).ToLower();
+			while (valueEnum.MoveNext() && !threat) {
+				string value = ((string)valueEnum.Current).ToLower();
 				value = value.Replace(" ", "");
 				value = value.Replace("(", "");
 				if (value.Equals("yes")) {
@@ -1033,19 +1033,19 @@ namespace Processes {
 		/// process ID.
 		/// </summary>
 		private void addSummaryItem(PListViewItem summaryItem) {
-			PListViewItem test = null;
+			PListViewItem existing = null;
 			foreach (PListViewItem item in summaryList.Items) {
 				if (summaryItem.Equals(item)) {
-					test = item;
+					existing = item;
 					break;
 				} 
 			}
-			if (test == null) {
+			if (existing == null) {
 				summaryList.Items.Add(summaryItem);
 				summaryList.Sort();
 			} else {
 				if (summaryItem.ID != PListViewItem.iUNKNOWN) {
-					int index = summaryList.Items.IndexOf(test);
+					int index = summaryList.Items.IndexOf(existing);
 					summaryList.Items.RemoveAt(index);
 					summaryList.Items.Add(summaryItem);
 					summaryList.Sort();
@@ -1279,29 +1279,29 @@ namespace Processes {
 		/// except memory, which starts descending so the largest users come first.
 		/// </summary>
 		private void list_ColumnClick(object sender, ColumnClickEventArgs e) {
-			ListViewColumnSorter processColSorter = null;
+			ListViewColumnSorter sorter = null;
 			if (Object.ReferenceEquals(sender, processList)) {
-				processColSorter = lvcs;
+				sorter = lvcs;
 			} else if (Object.ReferenceEquals(sender, startupList)) {
-				processColSorter = startuplvcs;
+				sorter = startuplvcs;
 			} else {
-				processColSorter = summarylvcs;
+				sorter = summarylvcs;
 			}
 
-			if (e.Column == processColSorter.SortColumn) {
+			if (e.Column == sorter.SortColumn) {
 		        // Reverse the current sort direction for this column.
-				if (processColSorter.Order == SortOrder.Ascending) {
-					processColSorter.Order = SortOrder.Descending;
+				if (sorter.Order == SortOrder.Ascending) {
+					sorter.Order = SortOrder.Descending;
 				} else {
-					processColSorter.Order = SortOrder.Ascending;
+					sorter.Order = SortOrder.Ascending;
 				}
 			} else {
 		        // Set the column number that is to be sorted; default to ascending.
-				processColSorter.SortColumn = e.Column;
-				if (processColSorter.SortColumn == P_MEM_USAGE) {
-					processColSorter.Order = SortOrder.Descending;
+				sorter.SortColumn = e.Column;
+				if (sorter.SortColumn == P_MEM_USAGE) {
+					sorter.Order = SortOrder.Descending;
 				} else {
-					processColSorter.Order = SortOrder.Ascending;
+					sorter.Order = SortOrder.Ascending;
 				}
 			}
 			
@@ -1458,11 +1458,11 @@ namespace Processes {
 			}
 			
 			if (File.Exists(loc)) {
-				System.Diagnostics.Process P = new System.Diagnostics.Process();
-				P.StartInfo.FileName = "explorer.exe";
-				P.StartInfo.Arguments = "/Select,\"" + loc + "\"";
+				System.Diagnostics.Process explorer = new System.Diagnostics.Process();
+				explorer.StartInfo.FileName = "explorer.exe";
+				explorer.StartInfo.Arguments = "/Select,\"" + loc + "\"";
 				
-				P.Start();
+				explorer.Start();
 			}
 		}
 
@@ -1584,7 +1584,7 @@ namespace Processes {
 		/// built-in searchURL stays.
 		/// </summary>
 		private void loadSearchURL() {
-			string file = exeDir + "\\searchURL.txt";
+			string file = workDir + "\\searchURL.txt";
 			StreamReader sr = null;
 			if (File.Exists(file)) {
 				try {
@@ -1604,7 +1604,7 @@ namespace Processes {
 		}
 		
 		private void saveSearchURL() {
-			string file = exeDir + "\\searchURL.txt";
+			string file = workDir + "\\searchURL.txt";
 			StreamWriter sw = null;
 			try {
 				
