@@ -127,10 +127,10 @@ namespace Processes {
 		private Thread downloadThread;
 
 		private delegate void delegateSelectItem(ListView list, int i);
-		private ProcessInfo.delegateSelectItem itemSelect;
+		private delegateSelectItem itemSelect;
 		
 		private delegate void delegateCleanup();
-		private ProcessInfo.delegateCleanup cleanup;
+		private delegateCleanup cleanup;
 		private ToolTip warningTip;
 
 		private Button searchWeb;
@@ -274,7 +274,7 @@ namespace Processes {
 			string dir = @"Documents and Settings\All Users\Start Menu\Programs\Startup";
 			addLocalStartupItems(drives, dir);
 			
-			string user = WindowsIdentity.GetCurrent().Name.ToString(); 
+			string user = WindowsIdentity.GetCurrent().Name;
 			string userName = user.Substring(user.LastIndexOf(@"\")+1);
 
 			string userDir = dir.Replace("All Users", userName);
@@ -302,9 +302,8 @@ namespace Processes {
 						String[] file2Loc = getFileAndLocation(proc);
 						string fname = file2Loc[0];
 						string floc = file2Loc[1];
-						proc = floc;
 						
-						PListViewItem startupItem = new PListViewItem(fname, name, proc);
+						PListViewItem startupItem = new PListViewItem(fname, name, floc);
 						// Contains keeps an entry from being added twice when the same program
 						// appears under more than one source.
 						if (!startupList.Items.Contains(startupItem)){
@@ -340,9 +339,8 @@ namespace Processes {
 						String[] file2Loc = getFileAndLocation(val);
 						string fname = file2Loc[0];
 						string floc = file2Loc[1];
-						val = floc;
 						
-						PListViewItem startupItem = new PListViewItem(fname, valueName, val);
+						PListViewItem startupItem = new PListViewItem(fname, valueName, floc);
 						if (!startupList.Items.Contains(startupItem)){
 							startupList.Items.Add(startupItem);
 						}
@@ -364,9 +362,9 @@ namespace Processes {
 				// Scans drive letters a to z and cuts the string to start at each "x:" it finds,
 				// so leading text such as rundll32 arguments is dropped and the last matching
 				// letter in the loop decides the start.
-				for (int i = 97; i <= 122; i++) {
-					if (proc.IndexOf((char)i + ":") != -1) {
-						proc = proc.Substring(proc.IndexOf((char)i + ":"));
+				for (char letter = 'a'; letter <= 'z'; letter++) {
+					if (proc.IndexOf(letter + ":") != -1) {
+						proc = proc.Substring(proc.IndexOf(letter + ":"));
 					}
 				}
 				
@@ -395,9 +393,7 @@ namespace Processes {
 					name = Path.GetFileName(proc);
 				}
 			}
-			string[] file2Loc = {name, proc};
-
-			return file2Loc;
+			return new string[] {name, proc};
 		}
 
 
@@ -523,7 +519,7 @@ namespace Processes {
 			string downloadDir = workDir + "/Download";
 			
 			if (!Directory.Exists(downloadDir)) {
-				Directory.CreateDirectory(downloadDir).ToString();
+				Directory.CreateDirectory(downloadDir);
 			}
 
 			return downloadDir;
@@ -643,8 +639,6 @@ namespace Processes {
 		private void populateStatusBar(bool updateRisk) {
 			ListView list = getCurrentList();
 			if (list.SelectedItems.Count > 0) {
-				PListViewItem item = (PListViewItem)list.SelectedItems[0];
-				
 				this.Refresh();
 			}
 		}
