@@ -1330,7 +1330,7 @@ namespace Processes {
 				} else {
 					resetValues();
 					progressBar.Value = 0;
-					progressLabel.Text = "0/11 Items found";
+					progressLabel.Text = "0/" + TOTAL_ITEMS + " Items found";
 					populateStatusBar(false);
 					this.Refresh();
 					// processing is true for the whole lookup so refreshTimer_Tick does not add or
@@ -1372,10 +1372,10 @@ namespace Processes {
 			ListViewItem item = processInfoList.GetItemAt(e.X, e.Y);
 			if (item != null && item.Equals(locationItem)) {
 				
-				if (item.SubItems[1].Text != "") {
+				if (item.SubItems[ITEM_VALUE].Text != "") {
 					locationToolTip.Dispose();
 					locationToolTip = new ToolTip();
-					locationToolTip.SetToolTip(processInfoList, item.SubItems[1].Text);
+					locationToolTip.SetToolTip(processInfoList, item.SubItems[ITEM_VALUE].Text);
 					locationToolTip.AutoPopDelay = 10000;
 				} else {
 					locationToolTip.Dispose();
@@ -1448,7 +1448,7 @@ namespace Processes {
 				loc = ((PListViewItem) list.SelectedItems[0]).Location;
 			} else if (target.Equals(processInfoList.ContextMenu.MenuItems[OPEN_ITEM]) && 
 					processInfoList.SelectedItems.Count > 0) {
-				loc = processInfoList.SelectedItems[0].SubItems[1].Text;
+				loc = processInfoList.SelectedItems[0].SubItems[ITEM_VALUE].Text;
 			}
 			
 			if (File.Exists(loc)) {
