@@ -80,10 +80,9 @@ namespace Processes
 				// string comparison.
 				bool xIsNumber = xText.Length > 0, yIsNumber = yText.Length > 0;
 				char value;
-				string xString = xText.ToString();
-				for (int i = 0; i < xString .Length; i++ )
+				for (int i = 0; i < xText.Length; i++ )
 				{
-					value = xString[i];
+					value = xText[i];
 					if((value < '0') || (value > '9'))
 					{
 						xIsNumber = false;
@@ -95,10 +94,9 @@ namespace Processes
 				// string comparison anyway.
 				if (xIsNumber)
 				{
-					string yString = yText.ToString();
-					for (int i = 0; i < yString.Length; i++ )
+					for (int i = 0; i < yText.Length; i++ )
 					{
-						value = yString[i];
+						value = yText[i];
 						if((value < '0') || (value > '9'))
 						{
 							yIsNumber = false;
@@ -108,7 +106,7 @@ namespace Processes
 				}
 					
 				//evaluate only when both are numbers
-				if (xIsNumber && yIsNumber != false)
+				if (xIsNumber && yIsNumber)
 				{
 					// Convert.ToInt32 throws OverflowException for digit runs above
 					// Int32.MaxValue, and nothing here catches it.
